@@ -8,7 +8,6 @@ using Volo.Abp.AspNetCore.Components.Messages;
 using Volo.Abp.LeptonX.Shared.Localization;
 using Volo.Abp.MultiTenancy;
 using Volo.Abp.Ui.Branding;
-using Volo.Abp.Ui.LayoutHooks;
 using Volo.Abp.UI.Navigation;
 
 namespace Volo.Abp.AspNetCore.Components.MauiBlazor.MudBlazorLeptonXTheme.Components.AccountLayout;
