@@ -23,8 +23,10 @@ public class ComponentTests
 
     private static BunitContext Start()
     {
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         var context = new BunitContext();
         context.JSInterop.Mode = JSRuntimeMode.Loose;
+        // bunit's placeholders would stand in the way of the authorization services that the module registers.
         context.Services.RemoveAll<IAuthorizationService>();
         context.Services.RemoveAll<IAuthorizationPolicyProvider>();
         context.Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>

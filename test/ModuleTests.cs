@@ -17,7 +17,7 @@ namespace Tests;
 
 public class ModuleTests
 {
-    public static ServiceProvider Start(Dictionary<string, string?> settings, Action<IServiceCollection>? host = null)
+    private static ServiceProvider Start(Dictionary<string, string?> settings, Action<IServiceCollection>? host = null)
     {
         var services = new ServiceCollection();
         services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(settings).Build());
