@@ -11,6 +11,7 @@ using Volo.Abp.AspNetCore.Components.MauiBlazor.MudBlazorLeptonXTheme.Components
 using Volo.Abp.Modularity;
 using Volo.Abp.MultiTenancy;
 using Volo.Abp.Security.Principal;
+using Volo.Abp.UI.Navigation;
 using SideMenuUserMenu = Volo.Abp.AspNetCore.Components.MauiBlazor.MudBlazorLeptonXTheme.Components.ApplicationLayout.SideMenu.MainHeader.MainHeaderToolbarUserMenu;
 using TopMenuUserMenu = Volo.Abp.AspNetCore.Components.MauiBlazor.MudBlazorLeptonXTheme.Components.ApplicationLayout.TopMenu.MainHeader.MainHeaderToolbarUserMenu;
 
@@ -21,7 +22,7 @@ public class ComponentTests
     private static readonly Guid UserId = Guid.NewGuid();
     private static readonly Guid ActiveTenantId = Guid.NewGuid();
 
-    private static BunitContext Start()
+    private static BunitContext Start(IMenuManager? menuManager = null)
     {
         BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         var context = new BunitContext();
@@ -41,6 +42,10 @@ public class ComponentTests
             ["Menus:User:1:DisplayName"] = "Profile", ["Menus:User:1:ComponentType"] = typeof(ProfileItem).AssemblyQualifiedName,
         }).Build());
         context.Services.AddApplication<AbpAspNetCoreComponentsMauiBlazorMudBlazorLeptonXThemeModule>();
+        if (menuManager != null)
+        {
+            context.Services.AddSingleton(menuManager);
+        }
         context.Services.InitializeApplication();
         return context;
     }
@@ -94,7 +99,8 @@ public class ComponentTests
     [InlineData(typeof(TopMenuUserMenu))]
     public async Task User_menu_shows_the_signed_in_user(Type menu)
     {
-        await using var context = Start();
+        var menus = new PendingMenuManager();
+        await using var context = Start(menus);
         var cut = context.Render(b =>
         {
             b.OpenComponent(0, menu);
@@ -102,7 +108,10 @@ public class ComponentTests
         });
         Assert.Contains("href=\"/account/login\"", cut.Markup);
 
+        // Signed in while the first menu fetch is still pending.
         await cut.InvokeAsync(context.Services.GetRequiredService<CurrentPrincipalAuthenticationStateProvider>().SignIn);
+        Assert.Empty(cut.FindAll(".lpx-context-menu"));
+        menus.Menu.SetResult(await new MenuManager(context.Services.GetRequiredService<IConfiguration>()).GetAsync(StandardMenus.User));
 
         cut.WaitForAssertion(() => Assert.Equal("Ann Lee", cut.Find(".lpx-context-menu-user-name").TextContent));
         Assert.Equal("ann@example.com", cut.Find(".lpx-context-menu-user-email").TextContent);
@@ -117,6 +126,13 @@ public class ComponentTests
 
         cut.Find("#MenuItem_Logout").Click();
         Assert.EndsWith("/account/logout", context.Services.GetRequiredService<NavigationManager>().Uri);
+    }
+
+    private class PendingMenuManager : IMenuManager
+    {
+        public TaskCompletionSource<ApplicationMenu> Menu { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        public Task<ApplicationMenu> GetAsync(string name) => Menu.Task;
     }
 
     public class ProfileItem : ComponentBase

@@ -170,6 +170,11 @@ namespace Volo.Abp.AspNetCore.Components.MauiBlazor.MudBlazorLeptonXTheme.Compon
 
         private void RenderAuthorized(RenderTreeBuilder builder)
         {
+            if (UserMenu == null)
+            {
+                return;
+            }
+
             builder.OpenElement(10, "div");
             builder.AddAttribute(11, "class", "lpx-avatar-wrapper");
 
