@@ -54,7 +54,7 @@ public partial class MainHeaderToolbarUserMenu : IDisposable
         await SetUserDataAsync();
 
         Navigation.LocationChanged += OnLocationChanged;
-        ApplicationConfigurationChangedService.Changed += ApplyUICulture;
+        ApplicationConfigurationChangedService.Changed += ApplicationConfigurationChanged;
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public partial class MainHeaderToolbarUserMenu : IDisposable
     /// the first await is not observed by the event source, so SetUserDataAsync must not be allowed
     /// to fail here unnoticed.
     /// </summary>
-    private async void ApplyUICulture()
+    private async void ApplicationConfigurationChanged()
     {
         await SetUserDataAsync();
 
@@ -139,6 +139,6 @@ public partial class MainHeaderToolbarUserMenu : IDisposable
     public void Dispose()
     {
         Navigation.LocationChanged -= OnLocationChanged;
-        ApplicationConfigurationChangedService.Changed -= ApplyUICulture;
+        ApplicationConfigurationChangedService.Changed -= ApplicationConfigurationChanged;
     }
 }
